@@ -49,6 +49,11 @@ public class item_autodig : MonoBehaviour {
 		{
 			findAutoDigPos();
 			detectOwner();
+			if(owner != 0)
+			{
+				box_controller.GetComponent<BoxManager>().m_floor.floor[index_x][index_y].item = 0;
+				box_controller.GetComponent<BoxManager>().itemAmount--;
+			}
 			return;
 		}
 		
