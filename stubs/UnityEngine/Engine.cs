@@ -103,7 +103,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 	}
 
 	public class Behaviour : Component { }
