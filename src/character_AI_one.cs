@@ -20,7 +20,7 @@ public class character_AI_one : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		animator = GetComponent<Animator>();
-        box_controller=(GameObject)GameObject.Find("box_controller");
+        box_controller=GameObject.Find("box_controller");
     }
 	
 	// Update is called once per frame

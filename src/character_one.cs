@@ -31,7 +31,7 @@ public class character_one : MonoBehaviour {
     // Use this for initialization
 	void Start () {
 		animator = GetComponent<Animator>();
-		box_controller=(GameObject)GameObject.Find("box_controller");
+		box_controller=GameObject.Find("box_controller");
 
 		speed *= box_controller.GetComponent<BoxManager> ().speedlevel;
 		digspeed *= box_controller.GetComponent<BoxManager> ().digspeedlevel;

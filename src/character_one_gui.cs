@@ -31,7 +31,7 @@ public class character_one_gui : MonoBehaviour {
     void Start () {
         total_height = t_h_one + t_h_two;
 		
-        box_controller = (GameObject)GameObject.Find("box_controller");
+        box_controller = GameObject.Find("box_controller");
 		winFloorPerecent = box_controller.GetComponent<BoxManager>().winFloorPerecent;
     }
 	

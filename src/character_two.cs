@@ -200,7 +200,7 @@ public class character_two : MonoBehaviour {
 		{
 			if(minimally > ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFlour[i])*timeConstraint ))
 			{
-				dest = (Vector2)box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position;
+				dest = box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position;
 				minimally = ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFlour[i])*timeConstraint );
 				getMinIndex = i;
 			}

@@ -64,10 +64,10 @@ public class character_two_gui : MonoBehaviour {
 			}
 		}
 		
-		float winScore = (float)( 162 * (2*winFloorPerecent -1) );
+		float winScore = 162 * (2*winFloorPerecent -1);
 		
-		gui_score_one -= (float) ( 162 * (1-winFloorPerecent) );
-		gui_score_two -= (float) ( 162 * (1-winFloorPerecent) );
+		gui_score_one -= 162 * (1-winFloorPerecent);
+		gui_score_two -= 162 * (1-winFloorPerecent);
 		
 		//drawing positions
 		c_bartwo_gui.transform.position = new Vector3( t_x_two, t_y_two, c_barone_gui.transform.position.z);

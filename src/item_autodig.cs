@@ -77,7 +77,7 @@ public class item_autodig : MonoBehaviour {
 			timeCount = stayTime;
 			digCount--;
 		}
-		else if(Mathf.Abs(((Rigidbody2D) transform.gameObject.GetComponent(typeof(Rigidbody2D))).velocity.y) < 0.05)
+		else if(Mathf.Abs(transform.gameObject.GetComponent<Rigidbody2D>().velocity.y) < 0.05)
 			{
 				timeCount-= Time.deltaTime;
 			}
@@ -117,7 +117,7 @@ public class item_autodig : MonoBehaviour {
 				transform.gameObject.AddComponent("BoxCollider2D");
 				transform.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
 				transform.gameObject.AddComponent("Rigidbody2D");
-				((Rigidbody2D) transform.gameObject.GetComponent(typeof(Rigidbody2D))).gravityScale *= -1;
+				transform.gameObject.GetComponent<Rigidbody2D>().gravityScale *= -1;
 			}
 		}
 		

@@ -34,7 +34,7 @@ public class item_digspeedup : MonoBehaviour {
 			
 			break;
 		case 1:
-			((Rigidbody2D) this.character_one.GetComponent(typeof(Rigidbody2D))).gravityScale *= 3;
+			this.character_one.GetComponent<Rigidbody2D>().gravityScale *= 3;
 			timeDigSpeed = timeDig;
 			owner = 3;
 			box_controller.GetComponent<BoxManager>().m_floor.floor[index_x][index_y].item = 0;
@@ -43,7 +43,7 @@ public class item_digspeedup : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(this.digspeedupSound, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, -9));
 			break;
 		case 2:
-			((Rigidbody2D) this.character_two.GetComponent(typeof(Rigidbody2D))).gravityScale *= 3;
+			this.character_two.GetComponent<Rigidbody2D>().gravityScale *= 3;
 			timeDigSpeed = timeDig;
 			owner = 4;
 			box_controller.GetComponent<BoxManager>().m_floor.floor[index_x][index_y].item = 0;
@@ -63,12 +63,12 @@ public class item_digspeedup : MonoBehaviour {
 			switch(owner)
 			{
 			case 3:
-			((Rigidbody2D) this.character_one.GetComponent(typeof(Rigidbody2D))).gravityScale /= 3;
+			this.character_one.GetComponent<Rigidbody2D>().gravityScale /= 3;
 			//setting gui status speed back
 			this.character_one.GetComponent<character_one>().setBDigSpeedUp(false);
 				break;
 			case 4:
-			((Rigidbody2D) this.character_two.GetComponent(typeof(Rigidbody2D))).gravityScale /= 3;
+			this.character_two.GetComponent<Rigidbody2D>().gravityScale /= 3;
 			this.character_two.GetComponent<character_two>().setBDigSpeedUp(false);
 			break;
 			}

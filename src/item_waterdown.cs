@@ -70,13 +70,13 @@ public class item_waterdown : MonoBehaviour {
 			switch(owner)
 			{
 			case 3:
-				((Rigidbody2D) this.character_one.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0,0);
-				((Rigidbody2D) this.character_one.GetComponent(typeof(Rigidbody2D))).gravityScale *= -1;
+				this.character_one.GetComponent<Rigidbody2D>().velocity = new Vector2(0,0);
+				this.character_one.GetComponent<Rigidbody2D>().gravityScale *= -1;
 				timeDigSpeed = downtime;
 				break;
 			case 4:
-				((Rigidbody2D) this.character_two.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0,0);
-				((Rigidbody2D) this.character_two.GetComponent(typeof(Rigidbody2D))).gravityScale *= -1;
+				this.character_two.GetComponent<Rigidbody2D>().velocity = new Vector2(0,0);
+				this.character_two.GetComponent<Rigidbody2D>().gravityScale *= -1;
 				timeDigSpeed = downtime;
 				break;
 			}
