@@ -106,7 +106,7 @@ public class character_AI_one : MonoBehaviour {
 	
 	void computeDest(Vector2 gestureInScenePos) {
         float minDistance = 9999;
-        for (int i=0;i<9;i++) {
+        for (int i=0;i<floor_index_width;i++) {
             if(Mathf.Abs(gestureInScenePos.x - box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position.x) < minDistance) {
                 dest_x = box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position.x;
                 minDistance = Mathf.Abs(gestureInScenePos.x - box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position.x);

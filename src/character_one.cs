@@ -47,9 +47,9 @@ public class character_one : MonoBehaviour {
 			this.gameObject.transform.rigidbody2D.gravityScale = digspeed;
 		}
 
-		timeCountFlour = new float[9];
+		timeCountFlour = new float[floor_index_width];
 
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < floor_index_width; i++) {
 			timeCountFlour[i] = 0;
 		}
 	}
