@@ -18,7 +18,7 @@ public class character_one : MonoBehaviour {
 	private float dest_x;
 	private bool b_disappear ;
 	public bool isAI;
-	private float[] timeCountFlour;
+	private float[] timeCountFloor;
 
 	private bool b_disappearEnd = true;
 	private bool b_dig = true;
@@ -47,10 +47,10 @@ public class character_one : MonoBehaviour {
 			this.gameObject.transform.rigidbody2D.gravityScale = digspeed;
 		}
 
-		timeCountFlour = new float[floor_index_width];
+		timeCountFloor = new float[floor_index_width];
 
 		for (int i = 0; i < floor_index_width; i++) {
-			timeCountFlour[i] = 0;
+			timeCountFloor[i] = 0;
 		}
 	}
 	
@@ -157,14 +157,14 @@ public class character_one : MonoBehaviour {
 		float minValue = 2000 + Time.time * timeConstraint;
 		int label = 0;
 		for (int i=0;i<floor_index_width;i++) {
-            if (minValue > (Mathf.Abs(i - minFloor.x) + disFloorConstraint) * (vacantNum[i]+numFloorConstraint)+timeCountFlour[i]*timeConstraint )
+            if (minValue > (Mathf.Abs(i - minFloor.x) + disFloorConstraint) * (vacantNum[i]+numFloorConstraint)+timeCountFloor[i]*timeConstraint )
             {
 				result = box_controller.GetComponent<BoxManager> ().m_floor.floor[i][0].floorGameObject.transform.position;
-                minValue = (Mathf.Abs(i - minFloor.x) + disFloorConstraint) * (vacantNum[i] + numFloorConstraint)+timeCountFlour[i]*timeConstraint;
+                minValue = (Mathf.Abs(i - minFloor.x) + disFloorConstraint) * (vacantNum[i] + numFloorConstraint)+timeCountFloor[i]*timeConstraint;
                 label = i;
 			}
 		}
-        timeCountFlour[label] += 0.1f;
+        timeCountFloor[label] += 0.1f;
 		return result;
 		
     } 

@@ -28,7 +28,7 @@ public class character_two : MonoBehaviour {
 	bool b_disappear;
 	
 	public bool isAI;
-	float[] timeCountFlour;
+	float[] timeCountFloor;
 	float timeCountAI;
 	
 	// Use this for initialization
@@ -56,10 +56,10 @@ public class character_two : MonoBehaviour {
 		}
 		
 		
-		timeCountFlour = new float [character_two.floor_index_width];
+		timeCountFloor = new float [character_two.floor_index_width];
 		for(int i = 0 ; i<character_two.floor_index_width ; i++)
 		{
-			timeCountFlour[i] = 0;
+			timeCountFloor[i] = 0;
 		}
 	}
 	
@@ -193,19 +193,19 @@ public class character_two : MonoBehaviour {
 			}//for j
 		}//for i
 		
-		float minimally = 2000 + Time.time * timeConstraint ;
-		int getMinIndex = 0;
+		float minValue = 2000 + Time.time * timeConstraint ;
+		int minIndex = 0;
 		
 		for(int i = 0 ; i<character_two.floor_index_width ; i++)
 		{
-			if(minimally > ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFlour[i])*timeConstraint ))
+			if(minValue > ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFloor[i])*timeConstraint ))
 			{
 				dest = box_controller.GetComponent<BoxManager>().m_floor.floor[i][0].floorGameObject.transform.position;
-				minimally = ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFlour[i])*timeConstraint );
-				getMinIndex = i;
+				minValue = ( (Mathf.Abs (i - floorMostNearCharacter.x)+disFloorConstraint) * (countFloorOfOwnerTwo[i]+numFloorConstraint) + (timeCountFloor[i])*timeConstraint );
+				minIndex = i;
 			}
 		}
-		timeCountFlour[getMinIndex] +=0.1f;
+		timeCountFloor[minIndex] +=0.1f;
 		
 		return dest;
 	}//aiGetDestination()
