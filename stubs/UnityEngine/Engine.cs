@@ -71,8 +71,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type) { return components.Find(c => type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() where T : Component { return (T)components.Find(c => c is T); }
 
 		public T AddComponent<T>() where T : Component, new() { return (T)Attach(new T()); }
 		public Component AddComponent(string className)
