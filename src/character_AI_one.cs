@@ -83,9 +83,9 @@ public class character_AI_one : MonoBehaviour {
 				if (box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].owner == 0) {
 					vacantNum[i]++;
 				}
-				Vector3 positionTemp = box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].floorGameObject.transform.position;
-				if (minDistance > Vector3.Distance(this.transform.position, positionTemp)) {
-					minDistance = Vector3.Distance(this.transform.position, positionTemp);
+				Vector3 floorpos = box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].floorGameObject.transform.position;
+				if (minDistance > Vector3.Distance(this.transform.position, floorpos)) {
+					minDistance = Vector3.Distance(this.transform.position, floorpos);
 					minFloor = new Vector2(i,j);
 				}
 			}

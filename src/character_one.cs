@@ -36,8 +36,8 @@ public class character_one : MonoBehaviour {
 		speed *= box_controller.GetComponent<BoxManager> ().speedlevel;
 		digspeed *= box_controller.GetComponent<BoxManager> ().digspeedlevel;
 
-		int temp = PlayerPrefs.GetInt ("isAI");
-		if (temp % 2 == 1) {
+		int mode = PlayerPrefs.GetInt ("isAI");
+		if (mode % 2 == 1) {
 			isAI = true;
 		}
 		if (isAI) {
@@ -105,9 +105,9 @@ public class character_one : MonoBehaviour {
 					if(Input.GetTouch(i).position.y < (Screen.height/2)){
 						b_ai_move = true;
 							
-						Vector3 tempPos = new Vector3 (Input.GetTouch (i).position.x, Input.GetTouch (i).position.y, 8);
-						Vector3 p = Camera.main.ScreenToWorldPoint (tempPos);
-						gestureInScenePos = new Vector2 (p.x, p.y);
+						Vector3 gestureInScreenPos = new Vector3 (Input.GetTouch (i).position.x, Input.GetTouch (i).position.y, 8);
+						Vector3 gestureInScene = Camera.main.ScreenToWorldPoint (gestureInScreenPos);
+						gestureInScenePos = new Vector2 (gestureInScene.x, gestureInScene.y);
 					}
 						
 					if (b_ai_move && b_dig) {
@@ -146,9 +146,9 @@ public class character_one : MonoBehaviour {
 				if (box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].owner == 0) {
 					vacantNum[i]++;
 				}
-				Vector3 positionTemp = box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].floorGameObject.transform.position;
-				if (minDistance > Vector3.Distance(this.transform.position, positionTemp)) {
-					minDistance = Vector3.Distance(this.transform.position, positionTemp);
+				Vector3 floorpos = box_controller.GetComponent<BoxManager> ().m_floor.floor[i][j].floorGameObject.transform.position;
+				if (minDistance > Vector3.Distance(this.transform.position, floorpos)) {
+					minDistance = Vector3.Distance(this.transform.position, floorpos);
 					minFloor = new Vector2(i,j);
 				}
 			}
