@@ -11,7 +11,7 @@ public class item_waterdown : MonoBehaviour {
 	int index_x;
 	int index_y;
 	int owner;
-	float timeDigSpeed;
+	float downtimeCount;
 	
 	public int waterdownCount = 5;
 	public float downtime = 0.3f;
@@ -26,7 +26,7 @@ public class item_waterdown : MonoBehaviour {
 	void Update () {
 		if(owner == 0)
 		{
-			findDigSpeedUpPos();
+			findWaterDownPos();
 			detectOwner();
 		}
 		switch(owner)
@@ -34,7 +34,7 @@ public class item_waterdown : MonoBehaviour {
 		case 0:
 			break;
 		case 1:
-			timeDigSpeed = 0;
+			downtimeCount = 0;
 			owner = 3;
 			box_controller.GetComponent<BoxManager>().m_floor.floor[index_x][index_y].item = 0;
 			box_controller.GetComponent<BoxManager>().itemAmount--;
@@ -42,8 +42,8 @@ public class item_waterdown : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(this.waterSound, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, -9));
 			break;
 		case 2:
-			timeDigSpeed = 0;
-			findDigSpeedUpPos();
+			downtimeCount = 0;
+			findWaterDownPos();
 			box_controller.GetComponent<BoxManager>().m_floor.floor[index_x][index_y].item = 0;
 			box_controller.GetComponent<BoxManager>().itemAmount--;
 			owner = 4;
@@ -52,7 +52,7 @@ public class item_waterdown : MonoBehaviour {
 			break;
 		case 3:
 		case 4:
-			timeDigSpeed -= Time.deltaTime;
+			downtimeCount -= Time.deltaTime;
 			break;
 		}
 		
@@ -64,7 +64,7 @@ public class item_waterdown : MonoBehaviour {
 			}
 		
 		//time out
-		if(timeDigSpeed <0)
+		if(downtimeCount <0)
         {
 			waterdownCount--;
 			switch(owner)
@@ -72,12 +72,12 @@ public class item_waterdown : MonoBehaviour {
 			case 3:
 				this.character_one.GetComponent<Rigidbody2D>().velocity = new Vector2(0,0);
 				this.character_one.GetComponent<Rigidbody2D>().gravityScale *= -1;
-				timeDigSpeed = downtime;
+				downtimeCount = downtime;
 				break;
 			case 4:
 				this.character_two.GetComponent<Rigidbody2D>().velocity = new Vector2(0,0);
 				this.character_two.GetComponent<Rigidbody2D>().gravityScale *= -1;
-				timeDigSpeed = downtime;
+				downtimeCount = downtime;
 				break;
 			}
 			
@@ -93,7 +93,7 @@ public class item_waterdown : MonoBehaviour {
         }
 	}
 		
-	void findDigSpeedUpPos(){	
+	void findWaterDownPos(){	
 		float disMin = 9999;
 		for(int i = 0 ; i < floor_index_width ; i++)
 		{
