@@ -17,29 +17,29 @@ public class test_GUIButton : MonoBehaviour {
 	} 
 
 	public void level_buttonUse(){
-		GameObject g1 = GameObject.Find ("OutPutField");
-		if (g1 != null) {
-			g1.GetComponent<CanvasGroup>().alpha = 1;
+		GameObject outPutField = GameObject.Find ("OutPutField");
+		if (outPutField != null) {
+			outPutField.GetComponent<CanvasGroup>().alpha = 1;
 		}else{
 			Debug.Log("Lala");
 		}
 
-		GameObject g2 = GameObject.Find ("InLevelButton");//用來保存level info
-		if (g2 != null) {
-			g2.GetComponent<levelchangeButton>().levelnum = v_buttonUse;
+		GameObject inLevelButton = GameObject.Find ("InLevelButton");//用來保存level info
+		if (inLevelButton != null) {
+			inLevelButton.GetComponent<levelchangeButton>().levelnum = v_buttonUse;
 		}
 
 		// === 用來備存 Image ===
 		Sprite PicUse = this.gameObject.transform.FindChild ("Image").GetComponent<Image> ().sprite;
-		GameObject g3 = GameObject.Find ("PicView");
-		if (g3 != null) {
-			g3.GetComponent<Image>().sprite = PicUse;
+		GameObject picView = GameObject.Find ("PicView");
+		if (picView != null) {
+			picView.GetComponent<Image>().sprite = PicUse;
 		}
 		// =====================
 
-		GameObject g4 = GameObject.Find ("Infoview");//用來備存 Number info
-		if (g4 != null) {
-			g4.GetComponent<Text> ().text = "Field : \n" + Fidldname + "\nSpeed : " + SpeedInfo + "\nLevel : " + LevelInfo + "\n";
+		GameObject infoview = GameObject.Find ("Infoview");//用來備存 Number info
+		if (infoview != null) {
+			infoview.GetComponent<Text> ().text = "Field : \n" + Fidldname + "\nSpeed : " + SpeedInfo + "\nLevel : " + LevelInfo + "\n";
 		}
 
 	}

@@ -13,18 +13,18 @@ public class winSceneManger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		int whoWin = PlayerPrefs.GetInt ("whoWin");
-		GameObject g2 = GameObject.Find ("Winner");
-		GameObject g3 = GameObject.Find ("AWord");
-		GameObject g4 = GameObject.Find ("BWord");
+		GameObject winner = GameObject.Find ("Winner");
+		GameObject aWord = GameObject.Find ("AWord");
+		GameObject bWord = GameObject.Find ("BWord");
 		if (whoWin == 1) {
-			g2.gameObject.transform.GetComponent<Image>().sprite = winerIcon_one;
-			g3.gameObject.transform.GetComponent<Image>().sprite = winerWord;
-			g4.gameObject.transform.GetComponent<Image>().sprite = loserWord;
+			winner.gameObject.transform.GetComponent<Image>().sprite = winerIcon_one;
+			aWord.gameObject.transform.GetComponent<Image>().sprite = winerWord;
+			bWord.gameObject.transform.GetComponent<Image>().sprite = loserWord;
 		} else if (whoWin == 2) {
-			g2.transform.GetComponent<Image>().sprite = winerIcon_two;
-			g2.transform.Rotate(new Vector3(0, 0, 180));
-			g3.gameObject.transform.GetComponent<Image>().sprite = loserWord;
-			g4.gameObject.transform.GetComponent<Image>().sprite = winerWord;
+			winner.transform.GetComponent<Image>().sprite = winerIcon_two;
+			winner.transform.Rotate(new Vector3(0, 0, 180));
+			aWord.gameObject.transform.GetComponent<Image>().sprite = loserWord;
+			bWord.gameObject.transform.GetComponent<Image>().sprite = winerWord;
 		}
 
 	}
