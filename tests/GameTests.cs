@@ -1,4 +1,4 @@
-// The jobs of the game, driven as play/ drives them: its scenes, prefabs and typed commands.
+// What the game does, driven the way play/ drives it: through its scenes, prefabs and typed commands.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
